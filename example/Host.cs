@@ -259,9 +259,10 @@ public static class Host
 			control.FR_Transform = Make("FR_Wheel", car).transform;
 			control.RL_Transform = Make("RL_Wheel", car).transform;
 			control.RR_Transform = Make("RR_Wheel", car).transform;
+			car.AddComponent<CarSteering>();
 			car.SetActive(false);
 		}
-		Make("Camera", null, "main");
+		Make("Camera", null, "main").AddComponent<CameraFollow>();
 	}
 
 	/// <summary>

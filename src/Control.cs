@@ -72,8 +72,8 @@ public bool Reverse;
 		FR_Transform.Rotate((FR.rpm/60)*360*Time.deltaTime,0,0);
 		FL_Transform.Rotate((FL.rpm/60)*360*Time.deltaTime,0,0);
 		
-		RL_Transform.Rotate((RR.rpm/60)*360*Time.deltaTime,0,0);
-		RR_Transform.Rotate((RL.rpm/60)*360*Time.deltaTime,0,0);
+		RL_Transform.Rotate((RL.rpm/60)*360*Time.deltaTime,0,0);
+		RR_Transform.Rotate((RR.rpm/60)*360*Time.deltaTime,0,0);
 		
 		FR_Transform.localEulerAngles =new Vector3(0.0f, (steerAngle - FR_Transform.localEulerAngles.z) ,0.0f);
 		FL_Transform.localEulerAngles =new Vector3(0.0f, (steerAngle - FL_Transform.localEulerAngles.z) , 0.0f);

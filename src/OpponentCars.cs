@@ -176,7 +176,7 @@ public class OpponentCars : MonoBehaviour {
 			}
 
 			// position[z] receives the index of the car ranked z-th. With equal distances, the
-			// later car index overwrites the earlier one.
+			// later car index overwrites the earlier one. Car 0 is this car.
 			for (int i = 0; i < CarsDistanceSort.Length; i++) {
 
 				for (int z = 0; z < CarsDistanceSort.Length; z++) {
@@ -184,6 +184,10 @@ public class OpponentCars : MonoBehaviour {
 					if (CarsDistance [i] == CarsDistanceSort [z]) {
 
 						position [z] = i;
+
+						if (i == 0) {
+							MyPosition = z + 1;
+						}
 						
 					}
 					

@@ -30,9 +30,9 @@ public class PlayerCarsMgt : MonoBehaviour
                 {
                    
 
-                    // Each car whose object name equals the saved "myCar" string is handed to the
+                    // Each car whose object name equals the saved "myCar" number is handed to the
                     // "main"-tagged object and activated.
-                    if (carObj.name == PlayerPrefs.GetString("myCar"))
+                    if (carObj.name == PlayerPrefs.GetInt("myCar").ToString())
                     {
                       
                         GameObject.FindWithTag("main").SendMessage("selectCar", carObj);
