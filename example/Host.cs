@@ -69,6 +69,9 @@ public static class Host
 				if (!who)
 					return "nothing shown as " + word[1];
 				who.transform.position = new Vector3(Number(word[2]), Number(word[3]), Number(word[4]));
+				// The frame it arrives in and one at rest: the race's checkpoint tracking compares each
+				// frame with the one before.
+				frames = 2;
 				break;
 			case "wait":
 				frames = Math.Max(1, (int)Math.Round(Number(word[1]) / 0.02f));
