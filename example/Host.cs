@@ -269,7 +269,7 @@ public static class Host
 	}
 
 	/// <summary>
-	/// A race mode: checkpoints 1 to n tagged Cams on a circle of radius 100, checkpoint k at angle
+	/// A race mode, hidden until ModeManager opens it: checkpoints 1 to n tagged Cams on a circle of radius 100, checkpoint k at angle
 	/// 360 (k-1) / n degrees, and AI cars AI1.. at (-3 j, 0, 100), each ranked by OpponentCars.
 	/// </summary>
 	static GameObject Mode(GameObject parent, string name, int checkpoints, int aiCars)
@@ -291,6 +291,7 @@ public static class Host
 			opponent.AIcars = new GameObject[2];
 			opponent.totalAICars = new GameObject[1];
 		}
+		mode.SetActive(false);
 		return mode;
 	}
 }
