@@ -48,8 +48,9 @@ public static class Host
 				GameObject shown = GameObject.Find(word[1]);
 				if (!shown || !shown.GetComponent<Button>())
 					return "no shown button " + word[1];
-				if (shown.GetComponent<Toggle>())
-					shown.GetComponent<Toggle>().isOn = !shown.GetComponent<Toggle>().isOn;
+				Toggle flipped = shown.GetComponent<Toggle>();
+				if (flipped)
+					flipped.isOn = !flipped.isOn;
 				shown.GetComponent<Button>().onClick.Invoke();
 				break;
 			case "touch":
@@ -106,7 +107,8 @@ public static class Host
 	public static string ScreenLine()
 	{
 		List<string> part = new List<string> { "level " + Application.loadedLevel };
-		Manager manager = GameObject.Find("GameManager") ? GameObject.Find("GameManager").GetComponent<Manager>() : null;
+		GameObject gameManager = GameObject.Find("GameManager");
+		Manager manager = gameManager ? gameManager.GetComponent<Manager>() : null;
 		List<string> panels = new List<string>();
 		if (manager)
 			foreach (GameObject panel in manager.Menues)

@@ -77,7 +77,7 @@ namespace UnityEngine
 	{
 		static Dictionary<string, object> values;
 
-		static string File
+		static string FilePath
 		{
 			get { return Environment.GetEnvironmentVariable("PLAYERPREFS") ?? Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.txt"); }
 		}
@@ -89,8 +89,8 @@ namespace UnityEngine
 				if (values == null)
 				{
 					values = new Dictionary<string, object>();
-					if (System.IO.File.Exists(File))
-						foreach (string line in System.IO.File.ReadAllLines(File))
+					if (File.Exists(FilePath))
+						foreach (string line in File.ReadAllLines(FilePath))
 						{
 							string[] part = line.Split('\t', 3);
 							values[part[1]] = part[0] == "int" ? (object)int.Parse(part[2]) : part[2];
@@ -105,7 +105,7 @@ namespace UnityEngine
 			List<string> lines = new List<string>();
 			foreach (KeyValuePair<string, object> pair in Values)
 				lines.Add((pair.Value is int ? "int" : "string") + "\t" + pair.Key + "\t" + pair.Value);
-			System.IO.File.WriteAllLines(File, lines);
+			File.WriteAllLines(FilePath, lines);
 		}
 
 		public static void SetInt(string key, int value)
