@@ -75,13 +75,19 @@ public bool Reverse;
 		RL_Transform.Rotate((RL.rpm/60)*360*Time.deltaTime,0,0);
 		RR_Transform.Rotate((RR.rpm/60)*360*Time.deltaTime,0,0);
 		
-		FR_Transform.localEulerAngles =new Vector3(0.0f, (steerAngle - FR_Transform.localEulerAngles.z) ,0.0f);
-		FL_Transform.localEulerAngles =new Vector3(0.0f, (steerAngle - FL_Transform.localEulerAngles.z) , 0.0f);
+		FR_Transform.localEulerAngles =new Vector3(FR_Transform.localEulerAngles.x, (steerAngle - FR_Transform.localEulerAngles.z) ,0.0f);
+		FL_Transform.localEulerAngles =new Vector3(FL_Transform.localEulerAngles.x, (steerAngle - FL_Transform.localEulerAngles.z) , 0.0f);
 
         if (WheelTouched)
         {
             foreach (Touch touch in Input.touches)
             {
+                // Only the finger that took hold of the wheel moves or releases it.
+                if (touch.fingerId != touchId)
+                {
+                    continue;
+                }
+
                 if (touch.phase == TouchPhase.Moved || touch.phase == TouchPhase.Began || touch.phase == TouchPhase.Stationary)
                 {
                     touchPos = touch.position;

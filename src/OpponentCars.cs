@@ -34,7 +34,7 @@ public class OpponentCars : MonoBehaviour {
 
 	private int totalLaps;							// total number of laps
 	private bool gameOver = false;					// Is game over
-	private Text lapsDone = GameObject.FindWithTag("Lap").GetComponent<Text>();
+	private Text lapsDone;							// laps label, found in Start: the engine allows no scene lookup in a constructor
 	private bool gamestart;							// game has started
 	private float timeTillGameStart;				// current time. Wrong way indicator would get activated after 10 seconds since start time
 	private bool wrongWayActivate;					// is wrong way indicator activated
@@ -45,6 +45,7 @@ public class OpponentCars : MonoBehaviour {
 	
 	void Start () {
 
+		lapsDone = GameObject.FindWithTag("Lap").GetComponent<Text>();
 		StartCoroutine (settingValues ());
 	}
 	

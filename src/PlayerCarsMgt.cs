@@ -14,7 +14,11 @@ public class PlayerCarsMgt : MonoBehaviour
 
     void Awake()
     {
-        PlayerPrefs.SetInt("myCar", 1);
+        // Car 1 only when no car is stored yet: the store keeps the chosen one.
+        if (!PlayerPrefs.HasKey("myCar"))
+        {
+            PlayerPrefs.SetInt("myCar", 1);
+        }
     }
     void Update()
     {

@@ -162,7 +162,7 @@ public class calculatePosition : MonoBehaviour {
 
         Constants.Damage = 0;
 
-        totalAICars = new GameObject[size];
+        totalAICars = new GameObject[GameObject.FindGameObjectsWithTag("AI").Length];
         
         totalLaps = Constants.NoOfLaps;
         
@@ -194,8 +194,8 @@ public class calculatePosition : MonoBehaviour {
 
         int j = 0;
 
-        // FindObjectsOfType returns only active objects. More active "AI" objects than
-        // NoOfOpponents overflow totalAICars.
+        // FindObjectsOfType returns only active objects, as FindGameObjectsWithTag does, so
+        // totalAICars holds every active "AI" object.
         foreach(GameObject gameObj in FindObjectsOfType(typeof(GameObject)) as GameObject[])
         {
             if(gameObj.tag == "AI")
@@ -211,8 +211,8 @@ public class calculatePosition : MonoBehaviour {
 
 
 
-        // Opponents are taken from the end of totalAICars in reverse: with 3 opponents, slots 2, 1
-        // and 0.
+        // Opponents are taken from the end of totalAICars in reverse: with 3 opponents among 4 cars,
+        // slots 3, 2 and 1; the cars before them are turned off.
         for (i = 0; i < Constants.NoOfOpponents; i++)
         {
             AIcars[i + 1] = totalAICars[totalAICars.Length - (i + 1)];

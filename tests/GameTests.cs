@@ -164,13 +164,18 @@ public class GameTests
 	}
 
 	[Fact]
-	public void RaceOpensTheChosenModeAndTheCameraFollowsTheStoredCar()
+	public void RaceOpensTheChosenModeAndTheCameraFollowsTheChosenCar()
 	{
-		string log = Logged(() => Race("Career", "Car_2"));
+		PlayerPrefs.SetInt("Balance", 500);
+		string log = Logged(() => Do("click Play", "click NextCar", "click NextCar", "click Buy", "click Go", "click Career", "click Car_2", "wait 0.02"));
+		// A spare AI car beyond the race's two opponents is turned off, and the race still starts.
+		new GameObject("Spare").tag = "AI";
+		Assert.Contains("Pos=1, Lap=0/2", Do("wait 0.2"));
+		Assert.Equal(2, GameObject.FindGameObjectsWithTag("AI").Length);
 		Assert.DoesNotContain("has no receiver", log);
 		Assert.Equal(new[] { false, true, false, false, false, false }, Array.ConvertAll(Find<ModeManager>("ModeManager").myMode, mode => mode.activeSelf));
 		GameObject car = GameObject.FindWithTag("Player");
-		Assert.Equal("1", car.name);
+		Assert.Equal("2", car.name);
 		Do("move Player 10 0 20");
 		Assert.Equal(new Vector3(10f, 3f, 14f), GameObject.FindWithTag("main").transform.position);
 	}
@@ -182,6 +187,18 @@ public class GameTests
 		Assert.Contains("heading 0 steer 0", Do("touch 154 250", "drag 240 168"));
 		Assert.Contains("steer 0.26", Do("wait 1"));
 		Assert.Contains("heading 15.", Host.ScreenLine());
+		// Another finger going down and up elsewhere neither moves the wheel nor lets it go.
+		foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Ended })
+		{
+			Input.touches = new[] { new Touch { phase = TouchPhase.Stationary, position = new Vector2(240, 168) }, new Touch { phase = phase, position = new Vector2(154, 86), fingerId = 1 } };
+			Engine.Frame();
+		}
+		Assert.Contains("steer 0.26", Do("wait 0.5"));
+		// A front wheel rolls by its rpm as it steers.
+		Control control = GameObject.FindWithTag("Player").GetComponent<Control>();
+		control.FL.rpm = 60;
+		Do("wait 0.1");
+		Assert.NotEqual(0f, control.FL_Transform.localEulerAngles.x);
 	}
 
 	[Fact]
@@ -252,6 +269,8 @@ public class GameTests
 	[Fact]
 	public void OpponentCarsRanksItsCarAgainstThePlayer()
 	{
+		// Made on the main menu, where no Lap label is shown: it looks for none while it is made.
+		Assert.Null(Record.Exception(() => new GameObject("AI9").AddComponent<OpponentCars>()));
 		Race("Career", "Car_1");
 		OpponentCars opponent = Find<OpponentCars>("AI1");
 		Assert.Equal(2, opponent.MyPosition);

@@ -108,6 +108,11 @@ namespace UnityEngine
 			File.WriteAllLines(FilePath, lines);
 		}
 
+		public static bool HasKey(string key)
+		{
+			return Values.ContainsKey(key);
+		}
+
 		public static void SetInt(string key, int value)
 		{
 			Values[key] = value;

@@ -95,6 +95,11 @@ namespace UnityEngine
 			return Engine.objects.Find(go => go.tag == tag && go.activeInHierarchy);
 		}
 
+		public static GameObject[] FindGameObjectsWithTag(string tag)
+		{
+			return Engine.objects.FindAll(go => go.tag == tag && go.activeInHierarchy).ToArray();
+		}
+
 		public void SendMessage(string methodName)
 		{
 			SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
