@@ -105,7 +105,7 @@ public class OpponentCars : MonoBehaviour {
 		// checkpoint but the first weighs 1000.
 		for (i = 0; i < cams.Length-1; i++) {
 			distance = distance + lapDistance;
-			camsDistance[i + 1] = (float) 1000f;
+			camsDistance[i + 1] = 1000f;
 		}
 		totalLapDistance = distance;
 		

@@ -254,7 +254,7 @@ public class calculatePosition : MonoBehaviour {
         float distance = 0f;
 		for (i = 0; i < cams.Length-1; i++) {
 			distance = distance + lapDistance;
-			camsDistance[i + 1] = (float) 1000f;
+			camsDistance[i + 1] = 1000f;
 		}
         totalLapDistance = distance;
         
